@@ -21,7 +21,7 @@ public class Plankton : NetworkBehaviour
             // 1/5 = 4.8.
             other.GetComponent<PlayerController>().speed -= other.GetComponent<PlayerController>().speedDecreaseUponEat / other.GetComponent<PlayerController>().speed;
 
-            if (isLocalPlayer)
+            if (other.GetComponent<PlayerController>().isLocalPlayer)
             {                
                 // PlayerController.Update resets speed from these two fields every frame, so the
                 // reduced value lasts only through them.

@@ -36,5 +36,6 @@ public class SpawnPlankton : NetworkBehaviour
         Vector2 spawnPos = new Vector2(Random.Range(-spawnRange / 2, spawnRange / 2), Random.Range(-spawnRange / 2, spawnRange / 2));
         GameObject plankton = Instantiate(planktonPrefab, spawnPos, Quaternion.identity) as GameObject;
         NetworkServer.Spawn(plankton);
+        planktonCount++;
     }
 }
