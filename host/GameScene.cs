@@ -13,7 +13,7 @@ using UnityEngine.UI;
 public class GameScene
 {
     public NetworkManager manager;
-    public List<GameObject> players = new List<GameObject>();
+    public List<GameObject> players = new();
     public Transform scoreboardList;
     public RoomListItem roomRow;
 
@@ -61,9 +61,9 @@ public class GameScene
         player.AddComponent<SyncRotation>();
 
         GameObject item = Engine.Prefab("Player Scoreboard Item");
-        PlayerScoreboardItem itemRow = item.AddComponent<PlayerScoreboardItem>();
-        SetField(itemRow, "usernameText", AddChild(item, "Username").AddComponent<Text>());
-        SetField(itemRow, "scoreText", AddChild(item, "Score").AddComponent<Text>());
+        var itemRow = item.AddComponent<PlayerScoreboardItem>();
+        SetField(itemRow, "usernameText", AddText(item, "Username"));
+        SetField(itemRow, "scoreText", AddText(item, "Score"));
 
         new GameObject("Scene Camera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
         GameObject network = new GameObject("Network Manager");
@@ -72,7 +72,7 @@ public class GameScene
         network.AddComponent<HostGame>();
         network.AddComponent<Disconnecting>();
         new GameObject("Plankton Spawner").AddComponent<SpawnPlankton>().planktonPrefab = plankton;
-        new GameObject("Text Latency").AddComponent<Text>();
+        AddText(null, "Text Latency");
         GameObject ui = new GameObject("Player UI");
         GameObject board = AddChild(ui, "Scoreboard");
         board.SetActive(false);
@@ -82,8 +82,8 @@ public class GameScene
         SetField(ui.AddComponent<PlayerUI>(), "scoreBoard", board);
         GameObject row = new GameObject("Room List Item");
         roomRow = row.AddComponent<RoomListItem>();
-        SetField(roomRow, "roomNameText", AddChild(row, "Room Name").AddComponent<Text>());
-        SetField(roomRow, "roomSizeText", AddChild(row, "Room Size").AddComponent<Text>());
+        SetField(roomRow, "roomNameText", AddText(row, "Room Name"));
+        SetField(roomRow, "roomSizeText", AddText(row, "Room Size"));
 
         manager.StartHost();
         for (int i = 0; i < Math.Max(names.Length, 1); i++)
@@ -99,9 +99,11 @@ public class GameScene
     static GameObject AddChild(GameObject parent, string name)
     {
         GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
+        child.transform.parent = parent?.transform;
         return child;
     }
+
+    static Text AddText(GameObject parent, string name) => AddChild(parent, name).AddComponent<Text>();
 
     static void AddCollider(GameObject target, float radius, bool isTrigger)
     {

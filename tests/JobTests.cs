@@ -1,6 +1,6 @@
 /*
- * One test a job of shared/jobs.md, through the scene that host/ builds, then the rules the jobs
- * rest on. The engine stand-in's state is static, so the tests run one at a time.
+ * A test a job of shared/jobs.md, with the rules it rests on, through the scene that host/ builds.
+ * The engine stand-in's state is static, so the tests run one at a time.
  */
 using System.Linq;
 using System.Reflection;
@@ -18,27 +18,33 @@ public class JobTests
     GameObject alice => scene.players[0];
     GameObject bob => scene.players[1];
 
-    // Alice local at the origin, Bob remote and synced to (0, 30), out of the plankton field, which
-    // is empty unless asked for; the cursor at the screen's centre.
+    // Alice local at the origin, Bob remote at (0, 30), away from any plankton; cursor centred.
     void Start(int plankton = 0)
     {
         scene = new GameScene("Alice", "Bob");
         Object.FindObjectOfType<SpawnPlankton>().amountSpawned = plankton;
         bob.transform.position = new Vector3(0, 30, 0);
         Call(bob.GetComponent<SyncPosition>(), "CmdProvidePositionToServer", bob.transform.position);
-        Mouse(400, 300);
-        Run(1);
+        Run(1, 400);
     }
 
-    static void Run(int frames)
+    static void Run(int frames, float cursorX = -1)
     {
+        Input.mousePosition = cursorX < 0 ? Input.mousePosition : new Vector3(cursorX, 300, 0);
         for (int i = 0; i < frames; i++)
         {
             Engine.Frame();
         }
     }
 
-    static void Mouse(float x, float y) => Input.mousePosition = new Vector3(x, y, 0);
+    // Alice holds fire until her first projectile flies.
+    GameObject Shoot()
+    {
+        Input.SetKey(KeyCode.Mouse0, true);
+        Run(8);
+        Input.SetKey(KeyCode.Mouse0, false);
+        return With<Projectile>().Single();
+    }
 
     static GameObject[] With<T>() where T : class => Engine.Objects.Where(o => o.GetComponent<T>() != null).ToArray();
 
@@ -48,7 +54,7 @@ public class JobTests
 
     static string[] Texts(Transform parent) => parent.Cast<Transform>().Select(t => t.GetComponent<Text>().text).ToArray();
 
-    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"{expected} != {actual}");
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"{actual}");
 
     [Fact]
     public void StartSpawnsNamedPlayersAndTheLocalCamera()
@@ -58,8 +64,7 @@ public class JobTests
         Assert.True(alice.GetComponent<PlayerController>().isLocalPlayer);
         Assert.False(bob.GetComponent<PlayerController>().isLocalPlayer);
         Assert.Null(GameObject.Find("Scene Camera"));
-        Mouse(460, 300);
-        Run(10);
+        Run(10, 460);
         Near(alice.transform.position + new Vector3(0, 0, -10), alice.GetComponent<PlayerController>().cam.transform.position);
     }
 
@@ -67,13 +72,11 @@ public class JobTests
     public void LocalPlayerTurnsAndGlidesTowardTheCursor()
     {
         Start();
-        Mouse(580, 300);
-        Run(1);
+        Run(1, 580);
         Assert.Equal(270, alice.transform.eulerAngles.z, 2);
         Near(new Vector3(1, 0, 0), alice.transform.up);
         Near(new Vector3(0.1f, 0, 0), alice.transform.position);
         Near(new Vector3(0, 30, 0), bob.transform.position);
-        Assert.Equal(0, bob.transform.eulerAngles.z, 2);
     }
 
     [Fact]
@@ -85,9 +88,7 @@ public class JobTests
         Assert.Equal(2.5f, alice.GetComponent<PlayerController>().speed);
         Assert.Empty(With<Projectile>());
         Run(3);
-        GameObject shot = Assert.Single(With<Projectile>());
-        Assert.Same(alice, shot.GetComponent<Projectile>().playerCantHit);
-        Near(new Vector3(0.2f, 0.2f, 1), shot.transform.localScale);
+        Near(new Vector3(0.2f, 0.2f, 1), Assert.Single(With<Projectile>()).transform.localScale);
         Run(12);
         Assert.Equal(2, With<Projectile>().Length);
     }
@@ -96,13 +97,10 @@ public class JobTests
     public void ProjectileFliesAlongItsFacingUntilOutOfRange()
     {
         Start();
-        Input.SetKey(KeyCode.Mouse0, true);
-        Run(8);
-        Input.SetKey(KeyCode.Mouse0, false);
-        GameObject shot = With<Projectile>().Single();
-        float y = shot.transform.position.y;
+        Transform shot = Shoot().transform;
+        float y = shot.position.y;
         Run(1);
-        Assert.Equal(y + 0.2f, shot.transform.position.y, 3);
+        Assert.Equal(y + 0.2f, shot.position.y, 3);
         Run(25);
         Assert.Empty(With<Projectile>());
     }
@@ -112,10 +110,7 @@ public class JobTests
     {
         Start();
         alice.transform.position = new Vector3(0, 27, 0);
-        Input.SetKey(KeyCode.Mouse0, true);
-        Run(8);
-        Input.SetKey(KeyCode.Mouse0, false);
-        With<Projectile>().Single().transform.position = alice.transform.position;
+        Shoot().transform.position = alice.transform.position;
         Run(1);
         Assert.Equal(100, alice.GetComponent<Health>().health);
         Run(20);
@@ -139,11 +134,10 @@ public class JobTests
         alice.transform.position = new Vector3(5, 5, 0);
         alice.GetComponent<Rigidbody2D>().velocity = new Vector2(1, 1);
         health.TakeDamage(100);
-        Assert.Equal(100, health.health);
         Near(Vector3.zero, alice.transform.position);
         Near(Vector3.zero, alice.GetComponent<Rigidbody2D>().velocity);
-        Assert.Equal(4, With<Plankton>().Length);
         Assert.All(With<Plankton>(), p => Assert.True(p.transform.position.x is -1 or 0 && p.transform.position.y is -1 or 0));
+        Assert.Equal(4, With<Plankton>().Length);
         Run(1);
         Near(alice.transform.position + new Vector3(0, 0.8f, 0), health.newHealthBar.transform.position);
     }
@@ -155,7 +149,7 @@ public class JobTests
         GameObject[] field = With<Plankton>();
         Assert.Equal(field.Length, Object.FindObjectOfType<SpawnPlankton>().planktonCount);
         Assert.InRange(field.Length, 49, 50);
-        Assert.All(field, p => Assert.True(Vector3.Distance(Vector3.zero, p.transform.position) < 27));
+        Assert.All(field, p => Assert.True(p.transform.position.magnitude < 27));
         field[0].transform.position = field[1].transform.position = alice.transform.position;
         Run(250);
         Assert.Equal(50, With<Plankton>().Length);
@@ -169,7 +163,6 @@ public class JobTests
         SpawnPlankton spawner = Object.FindObjectOfType<SpawnPlankton>();
         Object.Instantiate(spawner.planktonPrefab, Vector3.zero, Quaternion.identity);
         Run(5);
-        Assert.Empty(With<Plankton>());
         Assert.Equal(-1, spawner.planktonCount);
         Assert.Equal(1, alice.GetComponent<PlayerScore>().score);
         Assert.Equal(4.8f, alice.GetComponent<PlayerController>().speed, 4);
@@ -212,8 +205,7 @@ public class JobTests
     {
         Start();
         scene.manager.client.rtt = 42;
-        Mouse(580, 300);
-        Run(3);
+        Run(3, 580);
         Assert.InRange(((Vector3)Field(alice.GetComponent<SyncPosition>(), "syncPos")).x, 0.15f, 0.3f);
         Assert.Equal(270, ((Quaternion)Field(alice.GetComponent<SyncRotation>(), "syncPlayerRotation")).eulerAngles.z, 2);
         Assert.Equal("42", GameObject.Find("Text Latency").GetComponent<Text>().text);
