@@ -11,6 +11,7 @@ using UnityEngine.UI;
 
 CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 GameScene scene = new GameScene(args);
+Input.mousePosition = new Vector3(400, 300, 0);
 bool listed = false;
 string line;
 while ((line = Console.ReadLine()) != null)
