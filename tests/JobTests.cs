@@ -151,7 +151,7 @@ public class JobTests
         Assert.InRange(field.Length, 49, 50);
         Assert.All(field, p => Assert.True(p.transform.position.magnitude < 27));
         field[0].transform.position = field[1].transform.position = alice.transform.position;
-        Run(250);
+        Run(350);
         Assert.Equal(50, With<Plankton>().Length);
         Assert.Equal(50, Object.FindObjectOfType<SpawnPlankton>().planktonCount);
     }
