@@ -156,11 +156,7 @@ public static class Engine
             }
         }
         Components().OfType<NetworkBehaviour>().ToList().ForEach(b => b.SyncHooks(true));
-        foreach (GameObject gone in destroyed)
-        {
-            Transform parent = gone.transform.parent;
-            (parent == null ? roots : parent.children).Remove(gone.transform);
-        }
+        destroyed.ForEach(gone => gone.transform.siblings.Remove(gone.transform));
         destroyed.Clear();
         Input.down.Clear();
         Input.up.Clear();

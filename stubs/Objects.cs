@@ -106,14 +106,17 @@ public class Transform : Component, IEnumerable
     public Quaternion localRotation = Quaternion.identity;
     public Vector3 localScale = new Vector3(1, 1, 1);
 
+    // The list that holds this transform: its parent's children, or the scene's roots.
+    internal List<Transform> siblings => parentTransform == null ? Engine.roots : parentTransform.children;
+
     public Transform parent
     {
         get => parentTransform;
         set
         {
-            (parentTransform == null ? Engine.roots : parentTransform.children).Remove(this);
+            siblings.Remove(this);
             parentTransform = value;
-            (value == null ? Engine.roots : value.children).Add(this);
+            siblings.Add(this);
         }
     }
 
