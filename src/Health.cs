@@ -27,7 +27,10 @@ public class Health : NetworkBehaviour
 
     private void Start()
     {
-        health = maxHealth;
+        if (isServer)
+        {
+            health = maxHealth;
+        }
     }
 
     // Update is called once per frame

@@ -26,7 +26,7 @@ public class Projectile : NetworkBehaviour
         originPos = transform.position;
 
         //Change own bullet color
-        if (isLocalPlayer)
+        if (playerCantHit.GetComponent<PlayerController>().isLocalPlayer)
         {
             GetComponent<SpriteRenderer>().color = localColor;
         }
