@@ -116,12 +116,7 @@ public struct Quaternion
 
     public static float Angle(Quaternion a, Quaternion b) => 2 * MathF.Acos(MathF.Min(MathF.Abs(N.Quaternion.Dot(a.Numerics, b.Numerics)), 1)) * 180 / MathF.PI;
 
-    public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-    {
-        t = Math.Clamp(t, 0f, 1f);
-        N.Quaternion to = N.Quaternion.Dot(a.Numerics, b.Numerics) < 0 ? -b.Numerics : b.Numerics;
-        return From(N.Quaternion.Normalize(a.Numerics * (1 - t) + to * t));
-    }
+    public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => From(N.Quaternion.Lerp(a.Numerics, b.Numerics, Math.Clamp(t, 0f, 1f)));
 }
 
 public struct Color
