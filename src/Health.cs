@@ -89,7 +89,7 @@ public class Health : NetworkBehaviour
                     Vector3 planktonPos = new Vector3(Random.Range(-1, 1), Random.Range(-1, 1), 0);
                     // With int arguments, Random.Range returns -1 or 0, so each drop lands on one
                     // of four points beside the origin.
-                    GameObject newPlankton = Instantiate(planktonGO, planktonPos, Quaternion.identity) as GameObject;
+                    GameObject newPlankton = Instantiate(planktonGO, planktonPos, Quaternion.identity);
                     NetworkServer.Spawn(newPlankton);                   
                 }
             }

@@ -104,7 +104,7 @@ public class PlayerController : NetworkBehaviour
     {
         // Runs on the server, so the spawn point and scale come from the server's copy of this
         // player; the projectile is a fifth of the player's size.
-        GameObject projectileInstance = Instantiate(projectile, projectileSpawn.position, rot) as GameObject;
+        GameObject projectileInstance = Instantiate(projectile, projectileSpawn.position, rot);
         projectileInstance.transform.rotation = rot;
         projectileInstance.GetComponent<Projectile>().playerCantHit = gameObject; //Player can't hit themselves
         projectileInstance.transform.localScale = new Vector3(transform.localScale.x * 0.2f, transform.localScale.y * 0.2f, 1.0f);

@@ -14,7 +14,7 @@ public class PlayerNetworkStart : NetworkBehaviour
 
     public override void OnStartLocalPlayer()
     {
-        GameObject newCam = Instantiate(cam, transform.position - new Vector3(0f, 0f, 10), Quaternion.identity) as GameObject;
+        GameObject newCam = Instantiate(cam, transform.position - new Vector3(0f, 0f, 10), Quaternion.identity);
 
         newCam.GetComponent<CameraFollow>().player = transform;
         GetComponent<PlayerController>().cam = newCam.GetComponent<Camera>();

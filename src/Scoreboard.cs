@@ -31,7 +31,7 @@ public class Scoreboard : MonoBehaviour {
 
         foreach (GameObject player in players)
         {
-            GameObject itemGO = (GameObject)Instantiate(playerScoreboardItem, playerScoreboardList);
+            GameObject itemGO = Instantiate(playerScoreboardItem, playerScoreboardList);
             PlayerScoreboardItem item = itemGO.GetComponent<PlayerScoreboardItem>();
             if (item != null)
             {

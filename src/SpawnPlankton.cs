@@ -16,7 +16,7 @@ public class SpawnPlankton : NetworkBehaviour
             for (int i = 0; i < amountSpawned; i++)
             {
                 Vector2 spawnPos = new Vector2(Random.Range(-spawnRange / 2, spawnRange / 2), Random.Range(-spawnRange / 2, spawnRange / 2));
-                GameObject plankton = Instantiate(planktonPrefab, spawnPos, Quaternion.identity) as GameObject;
+                GameObject plankton = Instantiate(planktonPrefab, spawnPos, Quaternion.identity);
                 NetworkServer.Spawn(plankton);
                 planktonCount++;
             }
@@ -34,7 +34,7 @@ public class SpawnPlankton : NetworkBehaviour
             return;
         }
         Vector2 spawnPos = new Vector2(Random.Range(-spawnRange / 2, spawnRange / 2), Random.Range(-spawnRange / 2, spawnRange / 2));
-        GameObject plankton = Instantiate(planktonPrefab, spawnPos, Quaternion.identity) as GameObject;
+        GameObject plankton = Instantiate(planktonPrefab, spawnPos, Quaternion.identity);
         NetworkServer.Spawn(plankton);
         planktonCount++;
     }
