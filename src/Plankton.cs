@@ -12,7 +12,7 @@ public class Plankton : NetworkBehaviour
         if (other.gameObject.tag == "Player")
         {
             Destroy(gameObject);
-            FindObjectOfType<SpawnPlankton>().planktonCount += -1;                       
+            FindObjectOfType<SpawnPlankton>().planktonCount--;                       
 
             PlayerScore playerScore = other.GetComponent<PlayerScore>();
             playerScore.score = playerScore.score + 1;
