@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -104,6 +105,9 @@ public class GameScene
     }
 
     static Text AddText(GameObject parent, string name) => AddChild(parent, name).AddComponent<Text>();
+
+    // The texts of a row's children, in order.
+    public static string[] Texts(Transform parent) => parent.Cast<Transform>().Select(t => t.GetComponent<Text>().text).ToArray();
 
     static void AddCollider(GameObject target, float radius, bool isTrigger)
     {

@@ -41,7 +41,7 @@ while ((line = Console.ReadLine()) != null)
     {
         scene.roomRow.Setup(new MatchInfoSnapshot { name = word[1], currentSize = current, maxSize = max },
             match => Console.WriteLine($"joining {match.name} ({match.currentSize} / {match.maxSize})"));
-        Console.WriteLine("room row: " + Texts(scene.roomRow.transform));
+        Console.WriteLine("room row: " + string.Join(" | ", GameScene.Texts(scene.roomRow.transform)));
         listed = true;
     }
     else if (line == "join" && listed)
@@ -70,8 +70,6 @@ void PrintState()
     }
     foreach (Transform row in scene.scoreboardList)
     {
-        Console.WriteLine("scoreboard: " + Texts(row));
+        Console.WriteLine("scoreboard: " + string.Join(" | ", GameScene.Texts(row)));
     }
 }
-
-static string Texts(Transform parent) => string.Join(" | ", parent.Cast<Transform>().Select(t => t.GetComponent<Text>().text));

@@ -52,8 +52,6 @@ public class JobTests
 
     static void Call(object target, string name, object arg) => target.GetType().GetMethod(name, Private).Invoke(target, new[] { arg });
 
-    static string[] Texts(Transform parent) => parent.Cast<Transform>().Select(t => t.GetComponent<Text>().text).ToArray();
-
     static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"{actual}");
 
     [Fact]
@@ -185,7 +183,7 @@ public class JobTests
         bob.GetComponent<PlayerScore>().score = 2;
         Input.SetKey(KeyCode.Tab, true);
         Run(1);
-        Assert.Equal(new[] { "Alice", "0", "Bob", "2" }, scene.scoreboardList.Cast<Transform>().SelectMany(Texts));
+        Assert.Equal(new[] { "Alice", "0", "Bob", "2" }, scene.scoreboardList.Cast<Transform>().SelectMany(GameScene.Texts));
         Input.SetKey(KeyCode.Tab, false);
         Run(1);
         Assert.Empty(scene.scoreboardList);
@@ -232,7 +230,7 @@ public class JobTests
         var match = new MatchInfoSnapshot { name = "Ocean", currentSize = 2, maxSize = 6 };
         MatchInfoSnapshot joined = null;
         scene.roomRow.Setup(match, m => joined = m);
-        Assert.Equal(new[] { "Ocean", "2 / 6" }, Texts(scene.roomRow.transform));
+        Assert.Equal(new[] { "Ocean", "2 / 6" }, GameScene.Texts(scene.roomRow.transform));
         scene.roomRow.JoinRoom();
         Assert.Same(match, joined);
     }
