@@ -114,7 +114,7 @@ public struct Quaternion
             xAxis.x, xAxis.y, xAxis.z, 0, yAxis.x, yAxis.y, yAxis.z, 0, zAxis.x, zAxis.y, zAxis.z, 0, 0, 0, 0, 1)));
     }
 
-    public static float Angle(Quaternion a, Quaternion b) => 2 * MathF.Acos(MathF.Min(MathF.Abs(N.Quaternion.Dot(a.Numerics, b.Numerics)), 1)) * 180 / MathF.PI;
+    public static float Angle(Quaternion a, Quaternion b) => Degrees(2 * MathF.Acos(MathF.Min(MathF.Abs(N.Quaternion.Dot(a.Numerics, b.Numerics)), 1)));
 
     public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => From(N.Quaternion.Lerp(a.Numerics, b.Numerics, Math.Clamp(t, 0f, 1f)));
 }
